@@ -166,9 +166,9 @@ namespace SampleBrowser.DataAccess
                                             item.VSIXLink = s.VSIXLink;
                                             item.VSIXID = s.VSIXID;
                                             item.Languages = new List<string>();
-                                            foreach (string language in s.Languages)
+                                            foreach (string sampleLanguage in s.Languages)
                                             {
-                                                item.Languages.Add(language);
+                                                item.Languages.Add(sampleLanguage);
                                                 // Once a sample is visible, later languages are only
                                                 // collected and not tested again.
                                                 if (item.IsDisplay == Visibility.Visible)
@@ -178,7 +178,7 @@ namespace SampleBrowser.DataAccess
                                                 // "VB". The sample is visible if the filter holds an
                                                 // empty string, the all-languages value or one of
                                                 // these names. Otherwise it stays collapsed.
-                                                string[] _temp = language.Replace("VB.NET","VB").Split(',');
+                                                string[] _temp = sampleLanguage.Replace("VB.NET","VB").Split(',');
                                                 foreach (string temp in _temp)
                                                 {
                                                     if (searchCondition.LanguagesCondition.Contains("") || searchCondition.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) || searchCondition.LanguagesCondition.Contains(temp))

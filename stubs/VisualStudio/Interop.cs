@@ -1,0 +1,32 @@
+// Stand-in for Visual Studio's service identities and interfaces (host API) that the code names.
+using System.ComponentModel.Composition.Primitives;
+
+namespace Microsoft.Internal.VisualStudio.Shell.Interop
+{
+    public interface SVsDialogService
+    {
+    }
+
+    public interface IVsDialogService2
+    {
+    }
+}
+
+namespace Microsoft.VisualStudio.ComponentModelHost
+{
+    public interface SComponentModel
+    {
+    }
+
+    public interface IComponentModel
+    {
+        ComposablePartCatalog DefaultCatalog { get; }
+    }
+}
+
+namespace Microsoft.VisualStudio.Shell.Interop
+{
+    public interface SVsShell
+    {
+    }
+}
