@@ -36,7 +36,7 @@ namespace Microsoft.OneCodeSearchTool
             : base(null)
         {
             currentVSVersion = 0f;
-            dte = Package.GetGlobalService(typeof(EnvDTE.DTE)) as EnvDTE.DTE;
+            dte = Microsoft.VisualStudio.Shell.Package.GetGlobalService(typeof(EnvDTE.DTE)) as EnvDTE.DTE;
             mainWin = SampleBrowser.NavigateWindow.BrowserToolWindow();
             // The last segment of the registry root holds the version, e.g. a root ending in
             // "\11.0" leaves "11.0".

@@ -6,6 +6,4 @@ namespace SampleBrowser.DataAccess.Gallaries.Models { }
 namespace SampleBrowser.Entities { }
 namespace SampleBrowser.Libraries { }
 namespace SampleBrowser.Helps { }
-namespace SampleBrowser.Utilities { }
-namespace SampleBrowser.TracingService { }
 namespace SampleBrowserTool { }

@@ -29,4 +29,23 @@ namespace Microsoft.VisualStudio.Shell.Interop
     public interface SVsShell
     {
     }
+
+    public interface SDTE
+    {
+    }
+
+    public interface IVsShell
+    {
+        int LoadPackage(ref System.Guid guidPackage, out IVsPackage ppPackage);
+    }
+
+    public interface IVsPackage
+    {
+        int SetSite(System.IServiceProvider site);
+    }
+
+    public interface IVsWindowFrame
+    {
+        int Show();
+    }
 }
