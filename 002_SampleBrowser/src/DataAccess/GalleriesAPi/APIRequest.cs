@@ -103,6 +103,7 @@ namespace SampleBrowser.DataAccess.GalleriesAPi
                         {
                             s.Languages.Add((string)l);
                         }
+                        sr.Samples.Add(s);
                     }
                     sr.License = new SampleLicense()
                     {

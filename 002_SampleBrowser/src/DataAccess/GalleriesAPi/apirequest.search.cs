@@ -4,7 +4,6 @@ namespace SampleBrowser.DataAccess.GalleriesAPi
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using System.Web;
     using System.Web.Script.Serialization;
 
     using SampleBrowser.Common;
@@ -26,8 +25,7 @@ namespace SampleBrowser.DataAccess.GalleriesAPi
                 Param("language", searchParams.Languages, CommonConstants.defaultAllLanguagesValue),
                 Param("technology", searchParams.Technologies, CommonConstants.defaultAllTechonologiesValue),
                 Param("affiliation", searchParams.Affiliation, CommonConstants.defaultAllAffiliationValue),
-                Param("page", searchParams.Page ?? "1", null),
-                Param("locale", CommonConstants.CurrentCultrue.Name, null)
+                Param("page", searchParams.Page ?? "1", null)
             }.Where(p => p != null));
 
             List<SampleItemModel> samples = new List<SampleItemModel>();
@@ -82,7 +80,7 @@ namespace SampleBrowser.DataAccess.GalleriesAPi
             {
                 return null;
             }
-            return name + "=" + HttpUtility.UrlEncode(value);
+            return name + "=" + Uri.EscapeDataString(value);
         }
 
         private static IEnumerable<string> Titles(object list)
