@@ -265,7 +265,7 @@ namespace SampleBrowser
                 txtDownloadLocation.BorderBrush = Brushes.Red;
                 ChangeTxtErrorVisible(txtErrorAbsolutePath);
                 btnCreateFolder.Visibility = System.Windows.Visibility.Collapsed;
-                return false;
+                return true;
             }
 
             if (!Directory.Exists(Settings.Default.DownloadLocation))

@@ -428,7 +428,7 @@ namespace SampleBrowser
                     // The key includes the UI culture, e.g. the formatted condition followed by
                     // "&UICulture=en-US". The same condition searched again under another culture
                     // misses the cache.
-                    string uniqueKeyCache = _queryConditonControl.GetSearchConditionFormatedString(s) + "&UICulture=" + CommonConstants.CurrentCultrue.Name;
+                    string uniqueKeyCache = _queryConditonControl.GetSearchCacheKey(s);
                     // The Hashtable indexer returns null for a missing key. The Dictionary
                     // indexer, which throws for a missing key, is reached only when the Hashtable
                     // has the key, and both are written together below. A list cached while
@@ -604,7 +604,7 @@ namespace SampleBrowser
                                             }
                                             if (sample.IsDisplay == Visibility.Visible && sample.DownloadStatus == SampleDownloadStatus.NotDownloaded)
                                             {
-                                                sr.DownloadStatus = SampleDownloadStatus.NotDownloaded;
+                                                retriveFromCache.DownloadStatus = SampleDownloadStatus.NotDownloaded;
                                             }
                                         }
                                     }

@@ -309,6 +309,7 @@ namespace SampleBrowser
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void msdnGalleryGrid_Click(object sender, RoutedEventArgs e)
         {
+            _currentWindow = CommonConstants.StartupWindowName;
             NavigateToMainWindowFromEntryCaller(EntryCaller.MsdnGallery);
         }
 
@@ -319,6 +320,7 @@ namespace SampleBrowser
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void windows8Grid_Click(object sender, RoutedEventArgs e)
         {
+            _currentWindow = CommonConstants.StartupWindowName;
             NavigateToMainWindowFromEntryCaller(EntryCaller.Windows8);
         }
 
@@ -340,6 +342,7 @@ namespace SampleBrowser
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void windowsAzureGrid_Click(object sender, RoutedEventArgs e)
         {
+            _currentWindow = CommonConstants.StartupWindowName;
             NavigateToMainWindowFromEntryCaller(EntryCaller.WindowsAzure);
         }
 
@@ -364,6 +367,7 @@ namespace SampleBrowser
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void winPhone7Grid_Click(object sender, RoutedEventArgs e)
         {
+            _currentWindow = CommonConstants.StartupWindowName;
             NavigateToMainWindowFromEntryCaller(EntryCaller.WindowsPhone7);
         }
 

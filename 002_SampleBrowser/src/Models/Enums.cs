@@ -25,8 +25,7 @@ namespace SampleBrowser.Models
         NotDownloaded,
         Pending,
         Downloading,
-        Downloaded,
-        Undownload
+        Downloaded
     }
 
     public enum SearchMode

@@ -367,14 +367,6 @@ namespace SampleBrowser.UserControls
                 {
                     history.HistoryConditions = conditonsArr[i];
                     RemoveHistory(history);
-                    if (MainWindow._searchHistoryHashTable.Contains(history.HistoryConditions))
-                    {
-                        MainWindow._searchHistoryHashTable.Remove(history.HistoryConditions);
-                    }
-                    if (MainWindow._searchHistoryForPopularity.ContainsKey(history.HistoryConditions))
-                    {
-                        MainWindow._searchHistoryForPopularity.Remove(history.HistoryConditions);
-                    }
                 }
             }
 
@@ -1173,7 +1165,7 @@ namespace SampleBrowser.UserControls
         public string GetSearchConditionFormatedString(SearchCondition searchCondition)
         {
             // This builds the one string format used for history, favourites and featured-sample
-            // values, and as the key into MainWindow's two history tables. The section markers
+            // values, and with the UI culture as the key into MainWindow's two history tables. The section markers
             // always appear in the order C, A, AF, T, L, V. Each list is joined with commas, and
             // an "All" value is blanked, so a section left at its default keeps its marker with
             // nothing after it. Example: text "grid", technologies WPF and WCF, language C#, and
@@ -1189,6 +1181,15 @@ namespace SampleBrowser.UserControls
                     FormatSearchConditionToString(searchCondition, "Lan").Replace(CommonConstants.defaultAllLanguagesValue, "").TrimEnd(),
                     FormatSearchConditionToString(searchCondition, "Vs").Replace(CommonConstants.defaultAllVsVersionsValue, "").TrimEnd()
                     );
+        }
+
+        /// <summary>
+        /// The key under which MainWindow caches the results of a condition: its formatted string
+        /// and the UI culture.
+        /// </summary>
+        public string GetSearchCacheKey(SearchCondition searchCondition)
+        {
+            return GetSearchConditionFormatedString(searchCondition) + "&UICulture=" + CommonConstants.CurrentCultrue.Name;
         }
 
         string FormatSearchConditionToString(SearchCondition searchCondition, string formatType)
@@ -1459,7 +1460,7 @@ namespace SampleBrowser.UserControls
         /// </summary>
         void RemoveHistoryCacheFromHashtable(SearchCondition searchCondition)
         {
-            string conditionStr = GetSearchConditionFormatedString(searchCondition);
+            string conditionStr = GetSearchCacheKey(searchCondition);
             if (MainWindow._searchHistoryHashTable.Contains(conditionStr))
             {
                 MainWindow._searchHistoryHashTable.Remove(conditionStr);
@@ -1506,7 +1507,7 @@ namespace SampleBrowser.UserControls
 
                 // The replayed search is registered with a null hashtable value and false
                 // popularity, only when absent, because both Add calls throw on a duplicate key.
-                string _conditionStr = GetSearchConditionFormatedString(_searchCondition);
+                string _conditionStr = GetSearchCacheKey(_searchCondition);
                 if (!MainWindow._searchHistoryHashTable.ContainsKey(_conditionStr))
                 {
                     MainWindow._searchHistoryHashTable.Add(_conditionStr, null);
@@ -1533,7 +1534,7 @@ namespace SampleBrowser.UserControls
                     SearchCondition _searchCondition = GetSearchConditionFromHistory(_history);
                     ResetAllConditonsCheckBoxAndConditionTextBox(_searchCondition);
 
-                    string _conditionStr = GetSearchConditionFormatedString(_searchCondition);
+                    string _conditionStr = GetSearchCacheKey(_searchCondition);
                     if (!MainWindow._searchHistoryHashTable.ContainsKey(_conditionStr))
                     {
                         MainWindow._searchHistoryHashTable.Add(_conditionStr, null);
@@ -1613,20 +1614,11 @@ namespace SampleBrowser.UserControls
         {
             Border border = sender as Border;
             SearchHistory history = border.DataContext as SearchHistory;
-            // The cache entries are removed under the raw stored string.
             _conditionDispaly.HistoryColletion.Remove(history);
-            RemoveSearchConditionFromSettings(history);
             _conditionDispaly.HistoryConditionDisplayText = string.Format("({0})", _conditionDispaly.HistoryColletion.Count);
 
-            //remove caches in hashtable and popularity
-            if (MainWindow._searchHistoryHashTable.Contains(history.HistoryConditions))
-            {
-                MainWindow._searchHistoryHashTable.Remove(history.HistoryConditions);
-            }
-            if (MainWindow._searchHistoryForPopularity.ContainsKey(history.HistoryConditions))
-            {
-                MainWindow._searchHistoryForPopularity.Remove(history.HistoryConditions);
-            }
+            //remove the settings line and the caches in hashtable and popularity
+            RemoveHistory(history);
         }
 
         private void favoriteSearchesItemBorder_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -1699,7 +1691,7 @@ namespace SampleBrowser.UserControls
                     SearchCondition _searchCondition = GetSearchConditionFromHistory(_history);
                     ResetAllConditonsCheckBoxAndConditionTextBox(_searchCondition);
 
-                    string _conditionStr = GetSearchConditionFormatedString(_searchCondition);
+                    string _conditionStr = GetSearchCacheKey(_searchCondition);
                     if (!MainWindow._searchHistoryHashTable.ContainsKey(_conditionStr))
                     {
                         MainWindow._searchHistoryHashTable.Add(_conditionStr, null);

@@ -72,6 +72,7 @@ namespace SampleBrowser.WebDownload
                     _sample.DownloadStatus == SampleDownloadStatus.Downloading)
                 {
                     _sample.DownloadStatus = this._oldSampleDownloadStatus;
+                    _sample.SR.DownloadStatus = this._oldSrDownloadStatus;
                     downloader.Cancel();
                 }
             }
@@ -168,7 +169,7 @@ namespace SampleBrowser.WebDownload
                     this._sample.DownloadStatus = this._oldSampleDownloadStatus;
                     this._sample.SR.DownloadStatus = this._oldSrDownloadStatus;
 
-                    if (this._sample.DownloadStatus == SampleDownloadStatus.Undownload && Directory.Exists(downloadPath))
+                    if (this._sample.DownloadStatus == SampleDownloadStatus.NotDownloaded && Directory.Exists(downloadPath))
                     {
                         Directory.Delete(downloadPath, true);
                     }
@@ -203,6 +204,7 @@ namespace SampleBrowser.WebDownload
                 if (!(e.Error is DownloadCancelException))
                 {
                     this._sample.DownloadStatus = this._oldSampleDownloadStatus;
+                    this._sample.SR.DownloadStatus = this._oldSrDownloadStatus;
                 }
             }   
          
