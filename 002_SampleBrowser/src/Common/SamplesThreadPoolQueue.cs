@@ -66,6 +66,17 @@ namespace SampleBrowser.Common
         }
 
         /// <summary>
+        /// Whether the sample waits in the queue.
+        /// </summary>
+        public bool Contains(Sample sample)
+        {
+            lock (this.gate)
+            {
+                return this.samples.Contains(sample);
+            }
+        }
+
+        /// <summary>
         /// Takes a sample off the queue before its download starts; false when it is not queued.
         /// </summary>
         public bool Remove(Sample sample)
