@@ -157,6 +157,19 @@ namespace SampleBrowser.LocalStore
             string langString = string.Join(",", sample.Languages).Replace("VB.NET", "VB");
             samplePackage.SetAttribute("ProgrammingLanguage", langString);
 
+            string entryFile = FindEntryFile(sample, langString);
+            samplePackage.SetAttribute("EntryFile", entryFile);
+            sample.EntryFile = entryFile;
+
+            samplePackages.AppendChild(samplePackage);
+        }
+
+        /// <summary>
+        /// The downloaded package's solution, relative to DownloadLocation; also used by
+        /// SampleXMLStore.
+        /// </summary>
+        internal static string FindEntryFile(Sample sample, string langString)
+        {
             // The folder is DownloadLocation\<first VS version>\<sample name>\<language string>. A
             // package is found only under that exact language string.
             string downloadPath = Path.Combine(Settings.Default.DownloadLocation, sample.SR.VsVersions[0], sample.SR.Name, langString);
@@ -167,14 +180,10 @@ namespace SampleBrowser.LocalStore
                 var slns = d.GetFiles("*.sln", SearchOption.AllDirectories);
                 // The first .sln returned from anywhere beneath is stored relative to
                 // DownloadLocation by removing that prefix. With no folder or no solution the
-                // entry is empty. The same value is written back to sample.EntryFile.
+                // entry is empty. The caller writes the same value back to sample.EntryFile.
                 entryFile = slns.Count() > 0 ? slns[0].FullName.Replace(Settings.Default.DownloadLocation + "\\", "") : string.Empty;
             }
-
-            samplePackage.SetAttribute("EntryFile", entryFile);
-            sample.EntryFile = entryFile;
-
-            samplePackages.AppendChild(samplePackage);
+            return entryFile;
         }
 
 

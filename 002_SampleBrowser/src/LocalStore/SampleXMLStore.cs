@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml;
 
 using SampleBrowser.Models;
-using SampleBrowser.Properties;
 
 namespace SampleBrowser.LocalStore
 {
@@ -100,8 +99,7 @@ namespace SampleBrowser.LocalStore
 
         /// <summary>
         /// Records a downloaded package, replacing the record of the same languages, and saves.
-        /// The first .sln under its language folder becomes its EntryFile, relative to the
-        /// download folder.
+        /// Its EntryFile is found as for a favourite.
         /// </summary>
         public void AddSampleToXml(Sample sample)
         {
@@ -125,13 +123,7 @@ namespace SampleBrowser.LocalStore
                     }
                 }
 
-                string downloadPath = Path.Combine(Settings.Default.DownloadLocation, sample.SR.VsVersions[0], sample.SR.Name, langString);
-                string entryFile = string.Empty;
-                if (Directory.Exists(downloadPath))
-                {
-                    string sln = Directory.GetFiles(downloadPath, "*.sln", SearchOption.AllDirectories).FirstOrDefault();
-                    entryFile = sln == null ? string.Empty : sln.Replace(Settings.Default.DownloadLocation + Path.DirectorySeparatorChar, "");
-                }
+                string entryFile = FavoriteXmlStore.FindEntryFile(sample, langString);
                 sample.EntryFile = entryFile;
 
                 XmlElement package = this.CreateElement("SamplePackage");
