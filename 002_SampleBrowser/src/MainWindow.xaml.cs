@@ -223,7 +223,6 @@ namespace SampleBrowser
                 _downloadAllStatus.DownloadCount = 0;
                 _itemsListControl.downloadAllBtn.IsChecked = false;
 
-                this._queryConditonControl.Visibility = Visibility.Collapsed;
                 this.ItemsListGrid.Visibility = System.Windows.Visibility.Visible;
 
                 this.statusBarSearchCount.Visibility = Visibility.Visible;

@@ -76,6 +76,17 @@ namespace SampleBrowser.Tests
         }
 
         [Fact]
+        public void TheSearchBoxHintSearchesAsAnEmptyText()
+        {
+            // The toolbar's box holds the hint when it is left empty, and the condition copies it.
+            var empty = APIRequest.GetResults(new SearchParams() { SearchText = "", Page = "1" });
+            var hint = APIRequest.GetResults(new SearchParams() { SearchText = Common.CommonConstants.defaultSearchConditionText, Page = "1" });
+
+            Assert.NotEmpty(empty);
+            Assert.Equal(empty.Select(s => s.Name).ToArray(), hint.Select(s => s.Name).ToArray());
+        }
+
+        [Fact]
         public void ASearchWithNoMatchReturnsNone()
         {
             var results = APIRequest.GetResults(new SearchParams() { SearchText = "kinect", Page = "1" });

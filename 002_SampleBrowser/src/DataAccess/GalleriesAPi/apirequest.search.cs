@@ -18,7 +18,7 @@ namespace SampleBrowser.DataAccess.GalleriesAPi
             hasResult = false;
             string query = string.Join("&", new[]
             {
-                Param("searchText", searchParams.SearchText, null),
+                Param("searchText", searchParams.SearchText, CommonConstants.defaultSearchConditionText),
                 Param("excludedKeywords", searchParams.ExcludedKeywords, null),
                 Param("author", searchParams.Author, CommonConstants.defaultAllAuthorValue),
                 Param("vsVersion", searchParams.VsVersion, CommonConstants.defaultAllVsVersionsValue),
