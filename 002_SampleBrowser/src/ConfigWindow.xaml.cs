@@ -249,8 +249,8 @@ namespace SampleBrowser
         public bool HasDownloadSettingErrors()
         {
             // This checks the stored Settings value rather than the text box, and returns true
-            // when there is an error, the reverse of ValidateDownloadLocation. The rooted check
-            // below reads the text box, which InitConfigWindow fills from the same setting first.
+            // when there is an error, the reverse of ValidateDownloadLocation. Every check below
+            // reads that value, so it holds before the settings page has loaded and filled the box.
             if (string.IsNullOrWhiteSpace(Settings.Default.DownloadLocation))
             {
                 txtDownloadLocation.Text = "";
@@ -260,7 +260,7 @@ namespace SampleBrowser
                 return true;
             }
 
-            if (!Path.IsPathRooted(txtDownloadLocation.Text))
+            if (!Path.IsPathRooted(Settings.Default.DownloadLocation))
             {
                 txtDownloadLocation.BorderBrush = Brushes.Red;
                 ChangeTxtErrorVisible(txtErrorAbsolutePath);

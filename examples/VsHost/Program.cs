@@ -155,11 +155,13 @@ namespace VsHost
         }
 
         /// <summary>
-        /// Shows the tool window's content in a window of its own, as the frame would.
+        /// Shows the tool window's content in a window of its own, as the frame would. The WPF
+        /// application is created first, as the host has one (Application.Current).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void ShowToolWindow(ToolWindowPane pane)
         {
+            new System.Windows.Application();
             Console.WriteLine("Showing the tool window \"" + pane.Caption + "\".");
             new System.Windows.Window() { Title = pane.Caption, Content = pane.Content }.ShowDialog();
         }
