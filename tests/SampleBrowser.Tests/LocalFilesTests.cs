@@ -19,15 +19,18 @@ namespace SampleBrowser.Tests
                 "<?xml version=\"1.0\"?><rss version=\"2.0\" xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><channel><title>News</title>" +
                 "<item><guid isPermaLink=\"false\">1</guid><title>First</title><link>http://127.0.0.1/1</link><description>One</description><dc:creator>a</dc:creator></item>" +
                 "<item><guid isPermaLink=\"false\">2</guid><title>Second</title><link>http://127.0.0.1/2</link><description>Two</description></item>" +
+                "<item><title>Third</title><description><![CDATA[<p>Three & more</p>]]></description></item>" +
                 "</channel></rss>");
 
             var items = RSSReader.RSSReader.ReadFeed(feed);
 
-            Assert.Equal(2, items.Count);
+            Assert.Equal(3, items.Count);
             Assert.Equal("First", items[0].Title);
             Assert.Equal("http://127.0.0.1/2", items[1].Link);
             Assert.Equal("Two", items[1].Description);
             Assert.Equal(items[0].ChannelId, items[1].ChannelId);
+            // A description wrapped in CDATA, as many feeds send it, keeps its text.
+            Assert.Equal("<p>Three & more</p>", items[2].Description);
         }
 
         [Fact]

@@ -22,6 +22,10 @@ namespace SampleBrowser.RSSReader
 
             using (DataSet rssDataSet = GetRSSDataSet(url))
             {
+                // A text element that no item holds gets an empty column, so it reads as "".
+                foreach (string column in new[] { "description", "link", "title" })
+                    if (!rssDataSet.Tables["item"].Columns.Contains(column))
+                        rssDataSet.Tables["item"].Columns.Add(column);
                 foreach (DataRow row in rssDataSet.Tables["item"].Rows)
                 {
                     rssFeedItemsList.Add(new RssFeedItem
@@ -61,7 +65,7 @@ namespace SampleBrowser.RSSReader
                 // Read until end of XML.
                 while (reader.Read())
                 {
-                    // Only Element, Text and EndElement nodes are copied. CDATA, comments and
+                    // Only Element, Text, CDATA and EndElement nodes are copied. Comments and
                     // other node types are dropped.
                     name = reader.Name.Replace(":", "_");
 
@@ -84,6 +88,7 @@ namespace SampleBrowser.RSSReader
                             break;
 
                         case XmlNodeType.Text:
+                        case XmlNodeType.CDATA:
                             // reader.Value is already decoded, so it is re-escaped to keep the
                             // rebuilt string parseable.
                             rssString.Append(System.Net.WebUtility.HtmlEncode(reader.Value));
