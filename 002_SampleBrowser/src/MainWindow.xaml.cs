@@ -245,10 +245,12 @@ namespace SampleBrowser
 
                 SearchCondition searchCondition = GetSearchCondition();
                 _queryConditonControl.ResetAllConditonsCheckBoxAndConditionTextBox(searchCondition);
+                // After a user cancel the worker that is still finishing stays IsCanceling, and
+                // with the mark cleared it restarts this search when done; one that has finished
+                // left End.
                 if (_isCancelSearch)
                 {
                     _isCancelSearch = false;
-                    _searchStatus = SearchStatus.Starting;
                 }
 
                 if (_isCancelSearch)
@@ -686,10 +688,14 @@ namespace SampleBrowser
                 // A search requested while another was running left the status at IsCanceling.
                 // Raising SearchCompleteEvent here makes the UI thread start that newer search
                 // once this worker is done. A user cancel also sets IsCanceling but sets
-                // _isCancelSearch too, so nothing is restarted.
+                // _isCancelSearch too, so nothing is restarted and the search ends.
                 if (_searchStatus == SearchStatus.IsCanceling && !_isCancelSearch)
                 {
                     SearchCompleteEvent(this, null);
+                }
+                else if (_searchStatus == SearchStatus.IsCanceling)
+                {
+                    _searchStatus = SearchStatus.End;
                 }
             }
             catch (System.Net.WebException exception)

@@ -310,7 +310,7 @@ namespace SampleBrowser.DataAccess
 
         /// <summary>
         /// Returns the first usable sample for the name, or null if the status changes or nothing
-        /// is found. No page is set and the languages are not filtered.
+        /// is found. Pages are requested from 1 upward and the languages are not filtered.
         /// </summary>
         public SearchResult BeginSearchByName(string sampleName)
         {
@@ -330,10 +330,13 @@ namespace SampleBrowser.DataAccess
             searchParams.ExcludedKeywords = excludedKeywords;
             
             SearchResult sr = null;
+            int page = 0;
             float score = 0;
             // Runs only while favorites are loading. Changing the status ends the loop.
             while (MainWindow._searchStatus == SearchStatus.IsLoadingFavoriteSamples)
             {
+                page++;
+                searchParams.Page = page.ToString();
                 List<SampleItemModel> samples = APIRequest.GetResults(searchParams);
                 if (!APIRequest.hasResult)
                     break;
@@ -493,7 +496,8 @@ namespace SampleBrowser.DataAccess
                     }
                 }
             }
-            return sr;
+            // A result skipped for having no versions is left half filled in sr: none was usable.
+            return null;
         }
         #endregion
 

@@ -106,6 +106,7 @@ namespace SampleBrowser.UserControls
                 FeaturedSamplesItem allitem = new FeaturedSamplesItem();
                 allitem.FeaturedSamplesItemText = CommonConstants.defaultAllFeaturedSamples;
                 allitem.FeaturedSamplesItemValue = CommonConstants.allFeatureSamplesFormateString;
+                allitem.IsChecked = true;
                 _conditionDispaly.FeaturedSamplesCollection.Add(allitem);
 
                 Dictionary<string, string> featuredSamplesDic = null;
@@ -854,7 +855,7 @@ namespace SampleBrowser.UserControls
                     {
                         for (int i = 0; i < _conditionDispaly.AffiliationCollection.Count; i++)
                         {
-                            if (tmpConditions.Contains(_conditionDispaly.AffiliationCollection[i].AffiliationItemText))
+                            if (tmpConditions.Contains(_conditionDispaly.AffiliationCollection[i].AffiliationItemValue))
                             {
                                 _conditionDispaly.AffiliationCollection[i].IsChecked = true;
                                 defaultItemChecked = false;
@@ -1631,13 +1632,7 @@ namespace SampleBrowser.UserControls
                 _mainWindow.BeginSearchResults();
 
                 SearchCondition _searchCondition = GetSearchConditionFromFavoriteSearches(_favoriteSearches);
-
-                _mainWindow._tooBarControl.conditionTextBox.Text = _searchCondition.TxtCondition;
-                ReSetAllListBoxCheckBoxAccordingConditon("Fs", _searchCondition);
-                ReSetAllListBoxCheckBoxAccordingConditon("Vs", _searchCondition);
-                ReSetAllListBoxCheckBoxAccordingConditon("AF", _searchCondition);
-                ReSetAllListBoxCheckBoxAccordingConditon("Lan", _searchCondition);
-                ReSetAllListBoxCheckBoxAccordingConditon("Tech", _searchCondition);
+                ResetAllConditonsCheckBoxAndConditionTextBox(_searchCondition);
             }
         }
 
@@ -1661,9 +1656,10 @@ namespace SampleBrowser.UserControls
             if (e.Key == Key.Return)
             {
                 ListBox listBox = sender as ListBox;
-                // This relies on a selected row with a generated container. ContainerFromItem
-                // returns null otherwise.
+                // ContainerFromItem returns null with no selected row, and Enter then does nothing.
                 ListBoxItem lbi = listBox.ItemContainerGenerator.ContainerFromItem(listBox.SelectedItem) as ListBoxItem;
+                if (lbi == null)
+                    return;
 
                 FeaturedSamplesItem featuredSamplesItem = lbi.DataContext as FeaturedSamplesItem;
                 string formatStr = featuredSamplesItem.FeaturedSamplesItemValue;
@@ -1681,6 +1677,8 @@ namespace SampleBrowser.UserControls
             {
                 ListBox listBox = sender as ListBox;
                 ListBoxItem lbi = listBox.ItemContainerGenerator.ContainerFromItem(listBox.SelectedItem) as ListBoxItem;
+                if (lbi == null)
+                    return;
 
                 _history = lbi.DataContext as SearchHistory;
                 if (_history != null)
@@ -1710,6 +1708,8 @@ namespace SampleBrowser.UserControls
             {
                 ListBox listBox = sender as ListBox;
                 ListBoxItem lbi = listBox.ItemContainerGenerator.ContainerFromItem(listBox.SelectedItem) as ListBoxItem;
+                if (lbi == null)
+                    return;
 
                 _favoriteSearches = lbi.DataContext as FavoriteSearchesItem;
                 if (_favoriteSearches != null)
@@ -1718,13 +1718,7 @@ namespace SampleBrowser.UserControls
                     _mainWindow.BeginSearchResults();
 
                     SearchCondition _searchCondition = GetSearchConditionFromFavoriteSearches(_favoriteSearches);
-
-                    _mainWindow._tooBarControl.conditionTextBox.Text = _searchCondition.TxtCondition;
-                    ReSetAllListBoxCheckBoxAccordingConditon("Fs", _searchCondition);
-                    ReSetAllListBoxCheckBoxAccordingConditon("Vs", _searchCondition);
-                    ReSetAllListBoxCheckBoxAccordingConditon("AF", _searchCondition);
-                    ReSetAllListBoxCheckBoxAccordingConditon("Lan", _searchCondition);
-                    ReSetAllListBoxCheckBoxAccordingConditon("Tech", _searchCondition);
+                    ResetAllConditonsCheckBoxAndConditionTextBox(_searchCondition);
                 }
             }
         }
