@@ -75,13 +75,14 @@ namespace SampleBrowser.LocalizationHelper
                 MainWindow._mainWindow._queryConditonControl._conditionDispaly.FeaturedSamplesDisplayText = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Feature14", culture);            
             }
 
-            // A null summary is left alone. Otherwise the old text is the featured-samples
-            // default, a space and the "Condition_Samples" word in CommonConstants.OldCulture.
+            // A null summary is left alone. Otherwise the old text is the previous language's
+            // featured-samples default (kept in s above), a space and the "Condition_Samples" word
+            // in CommonConstants.OldCulture.
             // When that text is found, the whole summary becomes the default plus the word in the
             // new culture.
             if (MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay != null)
             {
-                 if (MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay.Contains(CommonConstants.defaultAllFeaturedSamples + ' '+SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Samples", CommonConstants.OldCulture)))
+                 if (MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay.Contains(s + ' '+SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Samples", CommonConstants.OldCulture)))
                 {
                     MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay = CommonConstants.defaultAllFeaturedSamples + ' '+SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Samples", culture);
                 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows;
@@ -10,7 +11,8 @@ namespace SampleBrowser.LocalizationHelper
 {
     /// <summary>
     /// Registry of every localized XAML property. UpdateProperties re-reads each key under
-    /// CommonConstants.CurrentCultrue, so that culture must be set first.
+    /// CommonConstants.CurrentCultrue, so that culture must be set first. It holds its targets
+    /// weakly, and an entry whose target is gone is dropped when another is added.
     /// </summary>
     public class XamlLoc
     {
@@ -27,7 +29,10 @@ namespace SampleBrowser.LocalizationHelper
 
     public class LocProperty
     {
-        object targetObject;
+        WeakReference targetReference;
+        object targetObject { get { return targetReference.Target; } }
+
+        public bool IsAlive { get { return targetReference.IsAlive; } }
         object property;
 
         string resourceKey;
@@ -49,7 +54,7 @@ namespace SampleBrowser.LocalizationHelper
 
         public LocProperty(object dobject, object pi, string key)
         {
-            targetObject = dobject;
+            targetReference = new WeakReference(dobject);
             property = pi;
             resourceKey = key;
         }
@@ -61,6 +66,8 @@ namespace SampleBrowser.LocalizationHelper
         /// </summary>
         public void UpdateValue(object value)
         {
+            // Read once, so the target cannot be collected between the checks below.
+            object targetObject = this.targetObject;
             if (targetObject != null && targetObject is DependencyObject)
             {
                 if (((DependencyObject)targetObject).CheckAccess())
@@ -99,7 +106,9 @@ namespace SampleBrowser.LocalizationHelper
             {
                 // GetString returns null for an unknown key rather than throwing, so a missing
                 // string usually reaches the target as null. Failures such as a FontFamily built
-                // from null end up here.
+                // from null end up here, and such a property gets the system's font instead.
+                if (property is DependencyProperty && ((DependencyProperty)property).Name == "FontFamily")
+                    return SystemFonts.MessageFontFamily;
                 return "Resource not found: " + resourceKey;
             }
         }

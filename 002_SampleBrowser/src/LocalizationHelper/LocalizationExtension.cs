@@ -67,9 +67,10 @@ namespace SampleBrowser.LocalizationHelper
                     object targetProperty = TargetProvider.TargetProperty;
 
                     locProperty = new LocProperty(targetObject, targetProperty, ResourceName);
-                    // Each evaluation adds an entry, and the static list keeps the target
-                    // referenced. In design mode the value is also re-set once the dispatcher is
-                    // idle.
+                    // Each evaluation adds an entry; the static list holds the target weakly and
+                    // drops the entries of targets already collected. In design mode the value is
+                    // also re-set once the dispatcher is idle.
+                    XamlLoc.XamlProperties.RemoveAll(p => !p.IsAlive);
                     XamlLoc.XamlProperties.Add(locProperty);
 
                     // is in design mode?
