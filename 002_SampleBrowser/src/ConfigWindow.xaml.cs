@@ -119,10 +119,11 @@ namespace SampleBrowser
         // validate history size input
         private bool ValidateHistoryCount()
         {
-            uint itemCount = 0;
+            int itemCount = 0;
             string originHistoryItemCount = this.historyItemCountTextBox.Text.Trim();
-            // The text is trimmed, so " 5 " passes while "-1" and "abc" fail as uint.
-            if (!string.IsNullOrEmpty(originHistoryItemCount) && !uint.TryParse(originHistoryItemCount, out itemCount))
+            // The text is trimmed, so " 5 " passes while "-1", "abc" and a number past the int
+            // range fail.
+            if (!string.IsNullOrEmpty(originHistoryItemCount) && (!int.TryParse(originHistoryItemCount, out itemCount) || itemCount < 0))
             {
                 this.historyCountValidTextBlock.Visibility = System.Windows.Visibility.Visible;
                 this.historyCountDefaultTextBlock.Visibility = System.Windows.Visibility.Collapsed;
@@ -434,8 +435,8 @@ namespace SampleBrowser
         private void SaveHistoryCountSetting()
         {
             string newHistoryItemCount = this.historyItemCountTextBox.Text.Trim();
-            // ValidateHistoryCount has already accepted this text as a uint, which is why Parse is
-            // used without TryParse.
+            // ValidateHistoryCount has already accepted this text as a non-negative int, which is
+            // why Parse is used without TryParse.
             Settings.Default.historySize = int.Parse(newHistoryItemCount);
             Settings.Default.Save();
             QueryConditionsControl.historySize = int.Parse(newHistoryItemCount);
@@ -552,11 +553,11 @@ namespace SampleBrowser
                 string proxyType = this.httpRadioButton.IsChecked == true ? httpProxyType : (this.socksRadioButton.IsChecked == true ? socks5ProxyType : ftpProxyType);
                 Settings.Default.ProxyType = proxyType;
                 string server = serverTextBox.Text.Trim();
-                // If the server text starts with the proxy type name, every occurrence of that
-                // name is removed from it.
-                if (server.StartsWith(proxyType))//last time input server,not chosen proxy
+                // If the server text starts with the proxy type as its scheme, that prefix is
+                // removed from it.
+                if (server.StartsWith(proxyType + "://"))//last time input server,not chosen proxy
                 {
-                    server = server.Replace(proxyType, "");
+                    server = server.Substring((proxyType + "://").Length);
                 }
                 Settings.Default.ProxyServer = server;
                 Settings.Default.ProxyUserName = userNameTextBox.Text.Trim();

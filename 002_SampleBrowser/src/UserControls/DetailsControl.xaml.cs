@@ -231,6 +231,8 @@ namespace SampleBrowser.UserControls
         {
             try
             {
+                // Each path below adds the handler once, so the one a previous call added goes.
+                webBrowserReadMe.Navigated -= webBrowserReadMe_Navigated;
                 webBrowserReadMe.Visibility = System.Windows.Visibility.Collapsed;
                 textBoxReadMe.Visibility = System.Windows.Visibility.Collapsed;
                 textBlockReadMeHeader.Visibility = System.Windows.Visibility.Collapsed;
@@ -269,14 +271,14 @@ namespace SampleBrowser.UserControls
                         {
                             fileName = file.Name;
 
-                            StreamReader sr = new StreamReader(file.FullName, Encoding.Default);
+                            string text = File.ReadAllText(file.FullName, Encoding.Default);
                             if (htmlFileExtensions.Contains(file.Extension))
                             {
                                 webBrowserReadMe.Visibility = System.Windows.Visibility.Visible;
                                 textBoxReadMe.Visibility = System.Windows.Visibility.Collapsed;
 
                                 // Get core HTML with min errors.
-                                string htmlWithErrors = sr.ReadToEnd();
+                                string htmlWithErrors = text;
                                 try
                                 {
                                     htmlWithErrors = Regex.Replace(htmlWithErrors, @"<div\s+id=""projectInfo""[\s\S]*?class=""viewonlinecont""[\s\S]*?/a>\s+</div>\s+</div>\s+</div>\s+</div>", "");
@@ -332,7 +334,7 @@ namespace SampleBrowser.UserControls
                             {
                                 textBoxReadMe.Visibility = System.Windows.Visibility.Visible;
                                 webBrowserReadMe.Visibility = System.Windows.Visibility.Collapsed;
-                                textBoxReadMe.Text = sr.ReadToEnd();
+                                textBoxReadMe.Text = text;
                             }
 
                             break;

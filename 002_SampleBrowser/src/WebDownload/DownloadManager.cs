@@ -51,8 +51,8 @@ namespace SampleBrowser.WebDownload
             _sample.DownloadStatus = SampleDownloadStatus.Pending;
             _sample.SR.DownloadStatus = SampleDownloadStatus.Pending;
 
-            string DownloadPath = Path.GetTempFileName().Replace(".tmp", ".zip");
-            string DownloadVSIXPath = Path.GetTempFileName().Replace(".tmp", ".vsix");
+            string DownloadPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
+            string DownloadVSIXPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vsix");
 
             downloader = new HttpDownloadClient(this._sample.DownloadLink, this._sample.VSIXLink);
             
@@ -245,6 +245,7 @@ namespace SampleBrowser.WebDownload
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
@@ -326,17 +327,20 @@ namespace SampleBrowser.WebDownload
         [PermissionSet(SecurityAction.LinkDemand, Name = "FullTrust")]
         public static bool InstallVSIXWithVSIXInstaller(string vsixPath)
         {
-            Process process = Process.Start(DownloadManager.VSIXInstallerPath(), string.Format("/quiet \"{0}\"", vsixPath));
-
-            process.WaitForExit();
-            return 0 == process.ExitCode;
+            using (Process process = Process.Start(DownloadManager.VSIXInstallerPath(), string.Format("/quiet \"{0}\"", vsixPath)))
+            {
+                process.WaitForExit();
+                return 0 == process.ExitCode;
+            }
         }
 
         [PermissionSet(SecurityAction.LinkDemand, Name = "FullTrust")]
         public static void UninstallVSIXWithVSIXInstaller(string id)
         {
-            Process process = Process.Start(DownloadManager.VSIXInstallerPath(), "/quiet /uninstall:" + id);
-            process.WaitForExit();
+            using (Process process = Process.Start(DownloadManager.VSIXInstallerPath(), "/quiet /uninstall:" + id))
+            {
+                process.WaitForExit();
+            }
         }
        
     }
