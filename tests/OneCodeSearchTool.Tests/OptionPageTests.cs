@@ -9,8 +9,7 @@ using Xunit;
 namespace OneCodeSearchTool.Tests
 {
     /// <summary>
-    /// Tools > Options > Sample Browser, read through each page's window as the host reads it
-    /// (JOBS P7).
+    /// Tools > Options > Sample Browser, read through each page's window as the host reads it.
     /// </summary>
     public class OptionPageTests
     {

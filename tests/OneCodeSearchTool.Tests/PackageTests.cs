@@ -12,7 +12,7 @@ using Xunit;
 namespace OneCodeSearchTool.Tests
 {
     /// <summary>
-    /// The package as the host loads it (JOBS P1, P6).
+    /// The package as the host loads it.
     /// </summary>
     public class PackageTests
     {

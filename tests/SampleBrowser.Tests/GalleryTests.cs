@@ -27,7 +27,7 @@ namespace SampleBrowser.Tests
     }
 
     /// <summary>
-    /// APIRequest.GetResults against the gallery stand-in (JOBS L1).
+    /// APIRequest.GetResults against the gallery stand-in.
     /// </summary>
     public class GalleryTests : IClassFixture<GalleryFixture>
     {

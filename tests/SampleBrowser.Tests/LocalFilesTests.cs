@@ -7,7 +7,7 @@ using Xunit;
 namespace SampleBrowser.Tests
 {
     /// <summary>
-    /// The local files behind the downloads and the filter panel (JOBS L3, L4, L5).
+    /// The local files behind the downloads and the filter panel.
     /// </summary>
     public class LocalFilesTests
     {
