@@ -4,7 +4,6 @@ using Microsoft.VisualStudio.Shell;
 using SampleBrowser.Interfaces;
 using EnvDTE80;
 using System.Globalization;
-using SampleBrowser.Utilities;
 using SampleBrowser.Models;
 using SampleBrowser.Models.Enums;
 using System.Text.RegularExpressions;

@@ -13,12 +13,10 @@ using Microsoft.VisualStudio.Shell.Interop;
 using OneCodeGlobalServices;
 
 using System.Text.RegularExpressions;
-using SampleBrowser.TracingService;
 
 using SampleBrowser.Interfaces;
 using SampleBrowser.Models.Enums;
 
-using SampleBrowser.Utilities;
 
 namespace Microsoft.OneCodeSearchTool
 {

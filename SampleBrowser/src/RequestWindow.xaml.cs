@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using SampleBrowser.Models;
 using System.Diagnostics;
 using SampleBrowser.Common;
-using SampleBrowser.Helps;
 using Microsoft.VisualStudio.ExtensionManager;
 using System.Windows.Threading;
 using System.Net.NetworkInformation;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using SampleBrowser.Common;
-using SampleBrowser.Common.Proxies;
 using SampleBrowser.Models;
 using System.Globalization;
 

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using SampleBrowser.Common;
-using SampleBrowser.Entities;
-using SampleBrowser.Libraries;
 using System.Windows.Documents;
 using System.Diagnostics;
 using System.Security.Permissions;

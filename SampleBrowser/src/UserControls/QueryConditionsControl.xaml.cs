@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using SampleBrowserTool;
 using SampleBrowser.Common;
 using SampleBrowser.Models;
 using SampleBrowser.Properties;

@@ -4,9 +4,6 @@ namespace SampleBrowser.DataAccess.GalleriesAPi
     using System.Linq;
 
     using SampleBrowser.Common;
-    using SampleBrowser.DataAccess.Helper;
-    using SampleBrowser.DataAccess.Logger;
-    using SampleBrowser.DataAccess.Gallaries.Models;
     using Microsoft.CSharp.RuntimeBinder;
 
     /// <summary>
