@@ -328,9 +328,9 @@ namespace Microsoft.OneCodeSearchTool
         {
             Trace.WriteLine(string.Format(CultureInfo.CurrentCulture, "Entering Initialize() of: {0}", this.ToString()));
             base.Initialize();
-            // Assumes the DTE service is available; objDev is used without a null check.
-            DTE2 objDev = Package.GetGlobalService(typeof(SDTE)) as DTE2;
-            EnvDTE.Properties props = objDev.get_Properties("Environment", "International");
+            // Assumes the DTE service is available; dte is used without a null check.
+            DTE2 dte = Package.GetGlobalService(typeof(SDTE)) as DTE2;
+            EnvDTE.Properties props = dte.get_Properties("Environment", "International");
             string UILCID = props.Item("Language").Value.ToString();
 
             // Add our command handlers for menu (commands must exist in the .vsct file)
@@ -383,7 +383,7 @@ namespace Microsoft.OneCodeSearchTool
                     //"Attribute" set hidden for Visual Studio 11 and later
                     if (IDEntry == 0x14c)
                     {
-                        string currentVSVersion = objDev.RegistryRoot;
+                        string currentVSVersion = dte.RegistryRoot;
                         currentVSVersion = currentVSVersion.Substring(currentVSVersion.LastIndexOf('\\') + 1);
                         currentVSVersion = System.Text.RegularExpressions.Regex.Match(currentVSVersion, @"[-+]?[0-9]*\.?[0-9]+").Value;
                         if (currentVSVersion.Contains("."))

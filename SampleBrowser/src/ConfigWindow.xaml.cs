@@ -131,8 +131,7 @@ namespace SampleBrowser
             }
             else if(string.IsNullOrEmpty(originHistoryItemCount))
             {
-                string defaultHistoryItemCount = QueryConditionsControl.historySize.ToString();
-                this.historyItemCountTextBox.Text = defaultHistoryItemCount;
+                this.historyItemCountTextBox.Text = QueryConditionsControl.historySize.ToString();
                 this.historyCountDefaultTextBlock.Visibility = System.Windows.Visibility.Visible;
                 this.historyCountValidTextBlock.Visibility = System.Windows.Visibility.Collapsed;
                 return false;
@@ -617,8 +616,7 @@ namespace SampleBrowser
             if (radioCustom.IsChecked == true)
             {
                 SetCustomProxyEnable(true);
-                string server = Settings.Default.ProxyServer;
-                this.serverTextBox.Text = server;
+                this.serverTextBox.Text = Settings.Default.ProxyServer;
                 string port = Settings.Default.ProxyPort;
                 // An empty saved port shows 80, the HTTP default.
                 this.portTextBox.Text = string.IsNullOrEmpty(port) ? "80" : port;

@@ -178,10 +178,10 @@ namespace SampleBrowser.DataAccess
                                                 // "VB". The sample is visible if the filter holds an
                                                 // empty string, the all-languages value or one of
                                                 // these names. Otherwise it stays collapsed.
-                                                string[] _temp = sampleLanguage.Replace("VB.NET","VB").Split(',');
-                                                foreach (string temp in _temp)
+                                                string[] langStrings = sampleLanguage.Replace("VB.NET","VB").Split(',');
+                                                foreach (string langString in langStrings)
                                                 {
-                                                    if (searchCondition.LanguagesCondition.Contains("") || searchCondition.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) || searchCondition.LanguagesCondition.Contains(temp))
+                                                    if (searchCondition.LanguagesCondition.Contains("") || searchCondition.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) || searchCondition.LanguagesCondition.Contains(langString))
                                                     {
                                                         item.IsDisplay = Visibility.Visible;
                                                         break;

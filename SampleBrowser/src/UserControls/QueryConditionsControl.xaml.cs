@@ -422,8 +422,7 @@ namespace SampleBrowser.UserControls
 
             string FavoriteSearchesString = Settings.Default.FavoriteSearchesString;
 
-            string tmpValues = appDataXmlStore.GetAppData(CommonConstants.favoriteSearchesKeyString);
-            string FavoriteSearchesXml = tmpValues;
+            string FavoriteSearchesXml = appDataXmlStore.GetAppData(CommonConstants.favoriteSearchesKeyString);
 
             string[] conditonsArr = null;
 
@@ -1143,8 +1142,7 @@ namespace SampleBrowser.UserControls
                 Settings.Default.Save();
             }
 
-            string tmpValues = appDataXmlStore.GetAppData(CommonConstants.favoriteSearchesKeyString);
-            string FavoriteSearchesXml = tmpValues;
+            string FavoriteSearchesXml = appDataXmlStore.GetAppData(CommonConstants.favoriteSearchesKeyString);
 
             // Favourites use the same remove-then-append rule as history, so re-saving a favourite
             // moves it to the newest end. The store is written even when nothing new is added,
