@@ -160,10 +160,10 @@ namespace SampleBrowser.UserControls
                                       select new Tweet()
                                       {
                                           Title = item.Element(ns + "title").Value,
-                                          Image = new Uri((from xe in item.Descendants(ns + "link").Cast<XElement>()
+                                          Image = new Uri((from xe in item.Descendants(ns + "link")
                                                            where xe.Attribute("type").Value == "image/png"
                                                            select xe.Attribute("href").Value).First()),
-                                          Link = new Uri((from xe in item.Descendants(ns + "link").Cast<XElement>()
+                                          Link = new Uri((from xe in item.Descendants(ns + "link")
                                                           where xe.Attribute("type").Value == "text/html"
                                                           select xe.Attribute("href").Value).First())
                                       };
@@ -301,9 +301,9 @@ namespace SampleBrowser.UserControls
                                     //When a sample exist in local cache but not exist on server
                                     //Try Searching Details Information For NonBinary Source Code
                                     SampleBrowser.DataAccess.Searcher searcher = new SampleBrowser.DataAccess.Searcher();
-                                    SearchResult searchResult2 = searcher.SearchSingleSearchResultDetails(searchResult.Name);
+                                    SearchResult resultDetails = searcher.SearchSingleSearchResultDetails(searchResult.Name);
 
-                                    htmlWithErrors = Regex.Replace(searchResult2.Description, @"<img\s+[^>]*\s*src\s*=\s*""(?<imagepath>.*?)""",
+                                    htmlWithErrors = Regex.Replace(resultDetails.Description, @"<img\s+[^>]*\s*src\s*=\s*""(?<imagepath>.*?)""",
                                             match =>
                                             {
                                                 if (match.Groups["imagepath"].Value.StartsWith("http:"))
@@ -345,9 +345,9 @@ namespace SampleBrowser.UserControls
                 {
                     //Try Searching Details Information For NonBinary Source Code
                     SampleBrowser.DataAccess.Searcher searcher = new SampleBrowser.DataAccess.Searcher();
-                    SearchResult searchResult2 = searcher.SearchSingleSearchResultDetails(searchResult.Name);
+                    SearchResult resultDetails = searcher.SearchSingleSearchResultDetails(searchResult.Name);
 
-                    string htmlWithErrors = Regex.Replace(searchResult2.Description, @"<img\s+[^>]*\s*src\s*=\s*""(?<imagepath>.*?)""",
+                    string htmlWithErrors = Regex.Replace(resultDetails.Description, @"<img\s+[^>]*\s*src\s*=\s*""(?<imagepath>.*?)""",
                             match =>
                             {
                                 if (match.Groups["imagepath"].Value.StartsWith("http:"))

@@ -329,16 +329,16 @@ namespace SampleBrowser.UserControls
             // The template provider types live in an assembly that is loaded at run time, so they
             // are reached through dynamic and matched by runtime type name. If several providers
             // have that name, the last one wins. If none matches, false is returned.
-            dynamic asmService = GetTemplateProviders();
-            dynamic asmWrapper = null;
-            foreach (var tp in asmService)
+            dynamic templateProviders = GetTemplateProviders();
+            dynamic installedTemplatesProvider = null;
+            foreach (var provider in templateProviders)
             {
-                if (tp.GetType().Name == "InstalledTemplatesProvider")
-                    asmWrapper = tp;
+                if (provider.GetType().Name == "InstalledTemplatesProvider")
+                    installedTemplatesProvider = provider;
             }
-            if (asmWrapper != null)
+            if (installedTemplatesProvider != null)
             {
-                dynamic tree = asmWrapper.ExtensionsTree;
+                dynamic tree = installedTemplatesProvider.ExtensionsTree;
                 foreach (var node in tree.Nodes)
                 {
                     if (node.GetType().Name == "SampleTree")
@@ -364,7 +364,7 @@ namespace SampleBrowser.UserControls
                                 // URL-encoded first; a '|' or space inside a name or path then
                                 // cannot split or end the command argument. Two fields are
                                 // deliberately empty, and the last three are fixed flags.
-                                string[] str = new string[] { HttpUtility.UrlEncode(extension.DefaultName),
+                                string[] commandFields = new string[] { HttpUtility.UrlEncode(extension.DefaultName),
                                                               HttpUtility.UrlEncode(name),
                                                               HttpUtility.UrlEncode(extension.Id),
                                                               HttpUtility.UrlEncode(string.Empty),
@@ -378,12 +378,12 @@ namespace SampleBrowser.UserControls
                                 // The result looks like /command "File.NewProjectFromTemplate
                                 // Foo|Foo2|<id>||||<dir>|Foo2.sln|0|1|0". The inner quotes keep
                                 // the whole joined string as a single command-line argument.
-                                string p = string.Format(@"/command ""File.NewProjectFromTemplate {0}""", string.Join("|", str));
+                                string arguments = string.Format(@"/command ""File.NewProjectFromTemplate {0}""", string.Join("|", commandFields));
                                 // This starts a separate devenv process with the command. The
                                 // project is not created in the running instance, and true is
                                 // returned as soon as the process starts, not when the project
                                 // exists.
-                                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(DownloadManager.DevenvPath(), p)
+                                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(DownloadManager.DevenvPath(), arguments)
                                 {
                                     UseShellExecute = true
                                 });
@@ -401,9 +401,9 @@ namespace SampleBrowser.UserControls
 
         public static object GetTemplateProviders()
         {
-            IComponentModel sc = (IComponentModel)Microsoft.VisualStudio.Shell.Package.GetGlobalService(typeof(SComponentModel));
-            List<object> i = new List<object>();
-            using (var container = new CompositionContainer(sc.DefaultCatalog))
+            IComponentModel componentModel = (IComponentModel)Microsoft.VisualStudio.Shell.Package.GetGlobalService(typeof(SComponentModel));
+            List<object> providers = new List<object>();
+            using (var container = new CompositionContainer(componentModel.DefaultCatalog))
             {
                 // Loaded once and cached in the static field, so every later call in the process
                 // reuses the same assembly and skips LoadFrom.
@@ -418,17 +418,17 @@ namespace SampleBrowser.UserControls
                 Type templateProviderInterface = templateProviderAssembly.GetType("Microsoft.VisualStudio.TemplateProviders.IVsTemplateProvider");
                 // The non-generic overload is needed because the contract type is only known from
                 // the loaded assembly. The metadata view is a plain dictionary.
-                dynamic provider = container.GetExports(templateProviderInterface, typeof(IDictionary<string, object>), null);
+                dynamic exports = container.GetExports(templateProviderInterface, typeof(IDictionary<string, object>), null);
                 // GetExports returns lazy exports, so Value must be read here, inside the using
                 // block. The container is disposed right after, and values created later would
                 // have no live container.
-                foreach (var t in provider)
+                foreach (var export in exports)
                 {
-                    i.Add(t.Value);
+                    providers.Add(export.Value);
                 }
 
             }
-            return i;
+            return providers;
         }
 
         /// <summary>
@@ -900,7 +900,6 @@ namespace SampleBrowser.UserControls
             if (_mainWindow._tooBarControl.favoriteCheckBox.IsChecked == true)
             {
                 ResetFavoriteDownloadCount();
-                string numString = _mainWindow._downloadAllStatus.DisplayText.Replace(CommonConstants.DownloadAllDisplayText, "").Replace("(", "").Replace(")", "");
                 // The download-all label stays only while some favourite still needs downloading.
                 // Otherwise it is cleared.
                 _mainWindow._downloadAllStatus.DisplayText = _mainWindow._downloadAllStatus.FavoriteDownloadCount > 0 ? CommonConstants.DownloadAllDisplayText : string.Empty;
@@ -942,7 +941,6 @@ namespace SampleBrowser.UserControls
                         _mainWindow._tooBarControl._favoriteSearchResultList.Remove(curSR);
                     }
                     ResetFavoriteDownloadCount();
-                    string numString = _mainWindow._downloadAllStatus.DisplayText.Replace(CommonConstants.DownloadAllDisplayText, "").Replace("(", "").Replace(")", "");
                     _mainWindow._downloadAllStatus.DisplayText = _mainWindow._downloadAllStatus.FavoriteDownloadCount > 0 ? CommonConstants.DownloadAllDisplayText : string.Empty;
                 }
             }
