@@ -708,8 +708,8 @@ namespace SampleBrowser
                 //transfer from string to digit
                 string originStr = portTextBox.Text.Trim();
                 int result = 0;
-                bool transform = Int32.TryParse(originStr, out result);
-                if (transform == false)
+                bool parsed = Int32.TryParse(originStr, out result);
+                if (parsed == false)
                 {
                     NavigateWindow.ShowErrorMsgBox(true, CommonConstants.error_Occurs, CommonConstants.error_NumFormat);
                     portTextBox.Focus();
@@ -748,7 +748,6 @@ namespace SampleBrowser
 
         public void SwitchImgBtnClick()
         {
-            string downLoadInitialPath = Settings.Default.DownloadLocation;
             StartupWindow._enterMainWindowAfterSetting = false;
             // Both branches go back to the previous window. Only a valid folder with no config
             // error records the settings window as the current one.

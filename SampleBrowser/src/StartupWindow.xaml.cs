@@ -192,10 +192,6 @@ namespace SampleBrowser
             {
                 ShowErrorMsg(ex.Message);
             }
-            catch
-            {
-                throw;
-            }
         }
 
         /// <summary>

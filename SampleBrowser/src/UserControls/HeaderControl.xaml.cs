@@ -110,10 +110,6 @@ namespace SampleBrowser.UserControls
             {
                 MainWindow._mainWindow.ExceptionMessageShow(ue.Message);
             }
-            catch
-            {
-                throw;
-            }
         }
 
         /// <summary>

@@ -51,13 +51,10 @@ namespace SampleBrowser.WebDownload
             _sample.DownloadStatus = SampleDownloadStatus.Pending;
             _sample.SR.DownloadStatus = SampleDownloadStatus.Pending;
 
-            string DownloadPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
-            string DownloadVSIXPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vsix");
-
             downloader = new HttpDownloadClient(this._sample.DownloadLink, this._sample.VSIXLink);
             
-            downloader.DownloadPath = DownloadPath;
-            downloader.DownloadVSIXPath = DownloadVSIXPath;
+            downloader.DownloadPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
+            downloader.DownloadVSIXPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vsix");
 
             downloader.DownloadProgressChanged += this.OnDownloadProgressChanged;
             downloader.DownloadCompleted += this.OnDownloadCompleted;
@@ -232,20 +229,13 @@ namespace SampleBrowser.WebDownload
         {
             if (Directory.Exists(strSourceDir))
             {
-                try
-                {
-                    DirectoryInfo dirInfoSourceDir = new DirectoryInfo(strSourceDir);
+                DirectoryInfo dirInfoSourceDir = new DirectoryInfo(strSourceDir);
 
-                    CopyDirectory(dirInfoSourceDir, new DirectoryInfo(strDestDir));
+                CopyDirectory(dirInfoSourceDir, new DirectoryInfo(strDestDir));
 
-                    if (bDelSource)
-                    {
-                        Directory.Delete(strSourceDir, true);
-                    }
-                }
-                catch (Exception)
+                if (bDelSource)
                 {
-                    throw;
+                    Directory.Delete(strSourceDir, true);
                 }
             }
         }
@@ -264,9 +254,9 @@ namespace SampleBrowser.WebDownload
                 fileInfo.CopyTo(Path.Combine(diDestDir.FullName, fileInfo.Name), true);
             }
 
-            DirectoryInfo[] directoryInfo = diSourceDir.GetDirectories();
+            DirectoryInfo[] directoryInfoArray = diSourceDir.GetDirectories();
 
-            foreach (DirectoryInfo directoryInfoResult in directoryInfo)
+            foreach (DirectoryInfo directoryInfoResult in directoryInfoArray)
             {
                 CopyDirectory(directoryInfoResult, new DirectoryInfo(Path.Combine(diDestDir.FullName, directoryInfoResult.Name)));
             }
