@@ -138,26 +138,27 @@ namespace SampleBrowser.UserControls
             else
             {
 
-                List<string> res = null;
+                List<string> featuredSamplesTexts = null;
                 if (NavigateWindow._naviWindow.CurrentVSVersion >= 11)
                 {
-                    res = CommonConstants.GetAllFeaturedSamplesStringForDev11();
+                    featuredSamplesTexts = CommonConstants.GetAllFeaturedSamplesStringForDev11();
                 }
                 else
                 {
-                    res = CommonConstants.GetAllFeaturedSamplesString();
+                    featuredSamplesTexts = CommonConstants.GetAllFeaturedSamplesString();
                 }
 
-                // res must list its texts in the same order as the collection built above. The
-                // "Condition_Feature1" resource labels item 0 and res[i] labels item i. More items
+                // featuredSamplesTexts must list its texts in the same order as the collection
+                // built above. The "Condition_Feature1" resource labels item 0 and
+                // featuredSamplesTexts[i] labels item i. More items
                 // than texts throws ArgumentOutOfRangeException.
-                res.Insert(0, CommonConstants.CurrentResourceManager.GetString("Condition_Feature1", CommonConstants.CurrentCultrue));
+                featuredSamplesTexts.Insert(0, CommonConstants.CurrentResourceManager.GetString("Condition_Feature1", CommonConstants.CurrentCultrue));
                 int i = 0;
                 if (_conditionDispaly.FeaturedSamplesCollection != null)
                 {
                     foreach (FeaturedSamplesItem featuredSamplesItem in _conditionDispaly.FeaturedSamplesCollection)
                     {
-                        featuredSamplesItem.FeaturedSamplesItemText = res[i];
+                        featuredSamplesItem.FeaturedSamplesItemText = featuredSamplesTexts[i];
                         i++;
                     }
                 }
@@ -362,7 +363,7 @@ namespace SampleBrowser.UserControls
             {
                 // One SearchHistory is reused for every entry, since the removal path reads only
                 // HistoryConditions.
-                SearchHistory history = new SearchHistory(); ;
+                SearchHistory history = new SearchHistory();
                 for (int i = 0; i < conditonsArr.Length - historySize; i++)
                 {
                     history.HistoryConditions = conditonsArr[i];
@@ -482,13 +483,13 @@ namespace SampleBrowser.UserControls
         /// <summary>
         /// Get Condition List From Settings.
         /// </summary>
-        List<string> GetAllConditionsListFromSettings(string VsOrLanOrTech)
+        List<string> GetAllConditionsListFromSettings(string listBoxType)
         {
             // Each setting holds one entry per CRLF line, and blank lines are dropped. An unknown
             // key returns a single error-text item instead of throwing. Callers get their own
             // list, so Remove, Insert and Sort do not touch the setting.
             string[] allConditionsStr;
-            switch (VsOrLanOrTech)
+            switch (listBoxType)
             {
                 case "Vs":
                     allConditionsStr = Settings.Default.VsVersionsListString.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
@@ -521,7 +522,7 @@ namespace SampleBrowser.UserControls
                 CommonConstants.CurrentResourceManager.GetString("Condition_Affiliation1", culture), 
                 CommonConstants.CurrentResourceManager.GetString("Condition_Affiliation2", culture), 
                 CommonConstants.CurrentResourceManager.GetString("Condition_Affiliation3", culture)
-            }.ToList();
+            };
         }
 
         #region ResetAllCheckBox
@@ -743,11 +744,11 @@ namespace SampleBrowser.UserControls
             }
 
             //Test Author
-            string authorTextText = searchCondition.AuthorCondition;
-            _conditionDispaly.AuthorConditionValueText = authorTextText;
-            if (!string.IsNullOrEmpty(authorTextText))
+            string authorText = searchCondition.AuthorCondition;
+            _conditionDispaly.AuthorConditionValueText = authorText;
+            if (!string.IsNullOrEmpty(authorText))
             {
-                _conditionDispaly.AuthorConditionDisplayText = authorTextText;
+                _conditionDispaly.AuthorConditionDisplayText = authorText;
             }
             else
             {
@@ -771,7 +772,7 @@ namespace SampleBrowser.UserControls
         /// </summary>
         private void ReSetAllListBoxCheckBoxAccordingConditon(string listBoxType, SearchCondition searchCondition)
         {
-            List<String> tmpConditions;
+            List<String> conditions;
             bool defaultItemChecked = true;
 
             switch (listBoxType)
@@ -803,10 +804,10 @@ namespace SampleBrowser.UserControls
                     }
                     break;
                 case "Vs":
-                    tmpConditions = searchCondition.VsVersions;
+                    conditions = searchCondition.VsVersions;
                     for (int i = 0; i < _conditionDispaly.VsVersionCollection.Count; i++)
                     {
-                        if (tmpConditions.Contains(_conditionDispaly.VsVersionCollection[i].VsVersionItemText))
+                        if (conditions.Contains(_conditionDispaly.VsVersionCollection[i].VsVersionItemText))
                         {
                             _conditionDispaly.VsVersionCollection[i].IsChecked = true;
                             defaultItemChecked = false;
@@ -846,14 +847,14 @@ namespace SampleBrowser.UserControls
                     }
                     break;
                 case "AF":
-                    tmpConditions = searchCondition.AffiliationsCondition;
+                    conditions = searchCondition.AffiliationsCondition;
                     // A null affiliation list skips matching. defaultItemChecked then stays true,
                     // so "All" ends up checked.
-                    if (tmpConditions != null)
+                    if (conditions != null)
                     {
                         for (int i = 0; i < _conditionDispaly.AffiliationCollection.Count; i++)
                         {
-                            if (tmpConditions.Contains(_conditionDispaly.AffiliationCollection[i].AffiliationItemValue))
+                            if (conditions.Contains(_conditionDispaly.AffiliationCollection[i].AffiliationItemValue))
                             {
                                 _conditionDispaly.AffiliationCollection[i].IsChecked = true;
                                 defaultItemChecked = false;
@@ -889,10 +890,10 @@ namespace SampleBrowser.UserControls
                     }
                     break;
                 case "Lan":
-                    tmpConditions = searchCondition.LanguagesCondition;
+                    conditions = searchCondition.LanguagesCondition;
                     for (int i = 0; i < _conditionDispaly.LanguagesColletion.Count; i++)
                     {
-                        if (tmpConditions.Contains(_conditionDispaly.LanguagesColletion[i].LanguageItemText))
+                        if (conditions.Contains(_conditionDispaly.LanguagesColletion[i].LanguageItemText))
                         {
                             _conditionDispaly.LanguagesColletion[i].IsChecked = true;
                             defaultItemChecked = false;
@@ -932,10 +933,10 @@ namespace SampleBrowser.UserControls
 
                     // After the reload above, the display collection holds every technology, so
                     // these indices reach items the filter had hidden.
-                    tmpConditions = searchCondition.TechnologiesCondition;
+                    conditions = searchCondition.TechnologiesCondition;
                     for (int i = 0; i < _conditionDispaly.TechnologiesColletion.Count; i++)
                     {
-                        if (tmpConditions.Contains(_conditionDispaly.TechnologiesColletion[i].TechnologyItemText))
+                        if (conditions.Contains(_conditionDispaly.TechnologiesColletion[i].TechnologyItemText))
                         {
                             _conditionDispaly.TechnologiesColletion[i].IsChecked = true;
                             defaultItemChecked = false;
@@ -1015,10 +1016,10 @@ namespace SampleBrowser.UserControls
 
             if (listBoxType == "Author")
             {
-                string autnor = _conditionDispaly.AuthorConditionValueText;
+                string author = _conditionDispaly.AuthorConditionValueText;
                 if (!string.IsNullOrEmpty(_conditionDispaly.AuthorConditionValueText))
                 {
-                    conditions.Add(autnor);
+                    conditions.Add(author);
                 }
             }
             else if (listBoxType == "Vs")
@@ -1192,7 +1193,7 @@ namespace SampleBrowser.UserControls
 
         string FormatSearchConditionToString(SearchCondition searchCondition, string formatType)
         {
-            string tmp = string.Empty;
+            string joinedConditions = string.Empty;
 
             List<string> conditions = formatType == "Lan" ? searchCondition.LanguagesCondition : (formatType == "Tech" ? searchCondition.TechnologiesCondition : (formatType == "AF" ? searchCondition.AffiliationsCondition : searchCondition.VsVersions));
 
@@ -1200,13 +1201,13 @@ namespace SampleBrowser.UserControls
             {
                 foreach (var condition in conditions)
                 {
-                    tmp += condition + ",";
+                    joinedConditions += condition + ",";
                 }
             }
 
             // Trimming commas removes the trailing separator. Example: ["C#","VB"] gives "C#,VB".
             // A null or empty list gives "".
-            return tmp.Trim(new[] { ',' });
+            return joinedConditions.Trim(new[] { ',' });
 
         }
 
@@ -1244,43 +1245,43 @@ namespace SampleBrowser.UserControls
             // sections.
             if (formatedString.IndexOf("AF:") > 0)
             {
-                int AuthorCondition = formatedString.IndexOf("A:");
-                searchCondition.TxtCondition = formatedString.Substring(0, AuthorCondition).Replace("C:", "").Trim();
+                int authorIndex = formatedString.IndexOf("A:");
+                searchCondition.TxtCondition = formatedString.Substring(0, authorIndex).Replace("C:", "").Trim();
 
-                int AffCondition = formatedString.IndexOf("AF:");
+                int affiliationIndex = formatedString.IndexOf("AF:");
                 // Each offset skips its marker: 2 characters for "A:", "L:" and "V:", and 3 for
                 // "AF:". Example: in "C:x A:bob AF: T:", the author runs from IndexOf("A:") + 2 up
                 // to the "AF:" index, giving "bob" after Trim.
-                searchCondition.AuthorCondition = formatedString.Substring(AuthorCondition + 2, AffCondition - AuthorCondition - 2).Trim();
+                searchCondition.AuthorCondition = formatedString.Substring(authorIndex + 2, affiliationIndex - authorIndex - 2).Trim();
 
-                int TechCondition = formatedString.IndexOf("T:");
+                int techIndex = formatedString.IndexOf("T:");
                 // Splitting an empty section returns one empty string, so a blank section becomes
                 // a list holding "" rather than an empty list. Example: "T: L:" gives
                 // TechnologiesCondition = [""].
-                string[] AffValueGroup = formatedString.Substring(AffCondition + 3, TechCondition - AffCondition - 3).Trim().Split(new[] { ',' });
+                string[] AffValueGroup = formatedString.Substring(affiliationIndex + 3, techIndex - affiliationIndex - 3).Trim().Split(new[] { ',' });
                 searchCondition.AffiliationsCondition = new List<string>();
                 foreach (string value in AffValueGroup)
                 {
                     searchCondition.AffiliationsCondition.Add(value);
                 }
 
-                int LanCondition = formatedString.IndexOf("L:");
-                string[] TechValueGroup = formatedString.Substring(TechCondition + "T:".Length, LanCondition - TechCondition - "T:".Length).Trim().Split(new[] { ',' });
+                int lanIndex = formatedString.IndexOf("L:");
+                string[] TechValueGroup = formatedString.Substring(techIndex + "T:".Length, lanIndex - techIndex - "T:".Length).Trim().Split(new[] { ',' });
                 searchCondition.TechnologiesCondition = new List<string>();
                 foreach (string techValue in TechValueGroup)
                 {
                     searchCondition.TechnologiesCondition.Add(techValue);
                 }
 
-                int VsCondition = formatedString.IndexOf("V:");
-                string[] LanValueGroup = formatedString.Substring(LanCondition + 2, VsCondition - LanCondition - 2).Trim().Split(new[] { ',' });
+                int vsIndex = formatedString.IndexOf("V:");
+                string[] LanValueGroup = formatedString.Substring(lanIndex + 2, vsIndex - lanIndex - 2).Trim().Split(new[] { ',' });
                 searchCondition.LanguagesCondition = new List<string>();
                 foreach (string lanValue in LanValueGroup)
                 {
                     searchCondition.LanguagesCondition.Add(lanValue);
                 }
 
-                string[] VsValueGroup = formatedString.Substring(VsCondition + 2).Trim().Split(new[] { ',' });
+                string[] VsValueGroup = formatedString.Substring(vsIndex + 2).Trim().Split(new[] { ',' });
                 searchCondition.VsVersions = new List<string>();
                 foreach (string vsValue in VsValueGroup)
                 {
@@ -1296,29 +1297,29 @@ namespace SampleBrowser.UserControls
             }
             else if (formatedString.IndexOf("A:") > 0)
             {
-                int AuthorCondition = formatedString.IndexOf("A:");
-                searchCondition.TxtCondition = formatedString.Substring(0, AuthorCondition).Replace("C:", "").Trim();
+                int authorIndex = formatedString.IndexOf("A:");
+                searchCondition.TxtCondition = formatedString.Substring(0, authorIndex).Replace("C:", "").Trim();
 
-                int TechCondition = formatedString.IndexOf("T:");
-                searchCondition.AuthorCondition = formatedString.Substring(AuthorCondition + 2, TechCondition - AuthorCondition - 2).Trim();
+                int techIndex = formatedString.IndexOf("T:");
+                searchCondition.AuthorCondition = formatedString.Substring(authorIndex + 2, techIndex - authorIndex - 2).Trim();
 
-                int LanCondition = formatedString.IndexOf("L:");
-                string[] TechValueGroup = formatedString.Substring(TechCondition + "T:".Length, LanCondition - TechCondition - "T:".Length).Trim().Split(new[] { ',' });
+                int lanIndex = formatedString.IndexOf("L:");
+                string[] TechValueGroup = formatedString.Substring(techIndex + "T:".Length, lanIndex - techIndex - "T:".Length).Trim().Split(new[] { ',' });
                 searchCondition.TechnologiesCondition = new List<string>();
                 foreach (string techValue in TechValueGroup)
                 {
                     searchCondition.TechnologiesCondition.Add(techValue);
                 }
 
-                int VsCondition = formatedString.IndexOf("V:");
-                string[] LanValueGroup = formatedString.Substring(LanCondition + 2, VsCondition - LanCondition - 2).Trim().Split(new[] { ',' });
+                int vsIndex = formatedString.IndexOf("V:");
+                string[] LanValueGroup = formatedString.Substring(lanIndex + 2, vsIndex - lanIndex - 2).Trim().Split(new[] { ',' });
                 searchCondition.LanguagesCondition = new List<string>();
                 foreach (string lanValue in LanValueGroup)
                 {
                     searchCondition.LanguagesCondition.Add(lanValue);
                 }
 
-                string[] VsValueGroup = formatedString.Substring(VsCondition + 2).Trim().Split(new[] { ',' });
+                string[] VsValueGroup = formatedString.Substring(vsIndex + 2).Trim().Split(new[] { ',' });
                 searchCondition.VsVersions = new List<string>();
                 foreach (string vsValue in VsValueGroup)
                 {
@@ -1337,26 +1338,26 @@ namespace SampleBrowser.UserControls
             {
 
                 // With no author section, the free text runs straight up to "T:".
-                int TechCondition = formatedString.IndexOf("T:");
-                searchCondition.TxtCondition = formatedString.Substring(0, TechCondition).Replace("C:", "").Trim();
+                int techIndex = formatedString.IndexOf("T:");
+                searchCondition.TxtCondition = formatedString.Substring(0, techIndex).Replace("C:", "").Trim();
 
-                int LanCondition = formatedString.IndexOf("L:");
-                string[] TechValueGroup = formatedString.Substring(TechCondition + "T:".Length, LanCondition - TechCondition - "T:".Length).Trim().Split(new[] { ',' });
+                int lanIndex = formatedString.IndexOf("L:");
+                string[] TechValueGroup = formatedString.Substring(techIndex + "T:".Length, lanIndex - techIndex - "T:".Length).Trim().Split(new[] { ',' });
                 searchCondition.TechnologiesCondition = new List<string>();
                 foreach (string techValue in TechValueGroup)
                 {
                     searchCondition.TechnologiesCondition.Add(techValue);
                 }
 
-                int VsCondition = formatedString.IndexOf("V:");
-                string[] LanValueGroup = formatedString.Substring(LanCondition + 2, VsCondition - LanCondition - 2).Trim().Split(new[] { ',' });
+                int vsIndex = formatedString.IndexOf("V:");
+                string[] LanValueGroup = formatedString.Substring(lanIndex + 2, vsIndex - lanIndex - 2).Trim().Split(new[] { ',' });
                 searchCondition.LanguagesCondition = new List<string>();
                 foreach (string lanValue in LanValueGroup)
                 {
                     searchCondition.LanguagesCondition.Add(lanValue);
                 }
 
-                string[] VsValueGroup = formatedString.Substring(VsCondition + 2).Trim().Split(new[] { ',' });
+                string[] VsValueGroup = formatedString.Substring(vsIndex + 2).Trim().Split(new[] { ',' });
                 searchCondition.VsVersions = new List<string>();
                 foreach (string vsValue in VsValueGroup)
                 {
@@ -1385,9 +1386,8 @@ namespace SampleBrowser.UserControls
 
         private void RemoveFavoriteSearchesFromSettings(FavoriteSearchesItem favoriteSearchesItemRemove)
         {
-            string tmpValues = appDataXmlStore.GetAppData(CommonConstants.favoriteSearchesKeyString);
             // The favourites store uses the same whole-line removal.
-            string FavoriteSearchesXml = tmpValues.Replace(favoriteSearchesItemRemove.FavoriteSearchesItemValue + "\r\n", "");
+            string FavoriteSearchesXml = appDataXmlStore.GetAppData(CommonConstants.favoriteSearchesKeyString).Replace(favoriteSearchesItemRemove.FavoriteSearchesItemValue + "\r\n", "");
             appDataXmlStore.SetAppData(CommonConstants.favoriteSearchesKeyString, FavoriteSearchesXml);
         }
 
@@ -1414,10 +1414,9 @@ namespace SampleBrowser.UserControls
         /// <param name="filterText">Filter Text</param>
         private void LoadFilterTechnologies(string filterText)
         {
-            ObservableCollection<TechnologyItem> sourceCollcection = sourceTechnologyCollection;
             _conditionDispaly.TechnologiesColletion.Clear();
 
-            foreach (TechnologyItem item in sourceCollcection)
+            foreach (TechnologyItem item in sourceTechnologyCollection)
             {
                 // The match is a case-insensitive substring test done through ToLower. An empty
                 // filter matches every item. The added items are the source instances, so their
