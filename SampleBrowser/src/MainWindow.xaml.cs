@@ -418,8 +418,8 @@ namespace SampleBrowser
         /// </summary>
         private void BackWorker(object searchCondition)
         {
-            SearchCondition s = searchCondition as SearchCondition;
-            ObservableList<SearchResult> observableList = s.obervableList;
+            SearchCondition condition = searchCondition as SearchCondition;
+            ObservableList<SearchResult> observableList = condition.obervableList;
             _loadAnimateStatus.AnimatShow = Visibility.Visible;
             int searchCountResult = 0;
             try
@@ -429,7 +429,7 @@ namespace SampleBrowser
                     // The key includes the UI culture, e.g. the formatted condition followed by
                     // "&UICulture=en-US". The same condition searched again under another culture
                     // misses the cache.
-                    string uniqueKeyCache = _queryConditonControl.GetSearchCacheKey(s);
+                    string uniqueKeyCache = _queryConditonControl.GetSearchCacheKey(condition);
                     // The Hashtable indexer returns null for a missing key. The Dictionary
                     // indexer, which throws for a missing key, is reached only when the Hashtable
                     // has the key, and both are written together below. A list cached while
@@ -454,15 +454,14 @@ namespace SampleBrowser
                             foreach (Sample sample in sr.Samples)
                             {
                                 bool isDisplay = false;
-                                foreach (string s1 in sample.Languages)
+                                foreach (string sampleLanguage in sample.Languages)
                                 {
-                                    string s2 = s1.Replace("VB.NET", "VB");
-                                    string[] langStrings = s2.Split(',');
+                                    string[] langStrings = sampleLanguage.Replace("VB.NET", "VB").Split(',');
                                     foreach (string langString in langStrings)
                                     {
-                                        if (s.LanguagesCondition.Contains("") ||
-                                         s.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) ||
-                                         s.LanguagesCondition.Contains(langString)
+                                        if (condition.LanguagesCondition.Contains("") ||
+                                         condition.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) ||
+                                         condition.LanguagesCondition.Contains(langString)
                                         )
                                         {
                                             sample.IsDisplay = Visibility.Visible;
@@ -482,7 +481,7 @@ namespace SampleBrowser
 
                             // Newest means PublishDate within 60 days of the local time now.
                             // TotalDays is fractional: 60.0 days is kept, 60.5 is dropped.
-                            if (s.IsSearchNewest)
+                            if (condition.IsSearchNewest)
                             {
                                 if ((DateTime.Now - sr.PublishDate).TotalDays <= 60)
                                 {
@@ -515,7 +514,7 @@ namespace SampleBrowser
                     }
                     else
                     {
-                        IEnumerable<SearchResult> srIEnumerable = _searcher.BeginSearch(s);
+                        IEnumerable<SearchResult> srIEnumerable = _searcher.BeginSearch(condition);
                         List<string> sampleNames = FavoriteXmlStore.Open().GetFavoriteSrNameList();
                         SearchResult retriveFromCache = null;
 
@@ -535,7 +534,7 @@ namespace SampleBrowser
                                     }
 
                                     // Added already?
-                                    if (s.IsSearchNewest)
+                                    if (condition.IsSearchNewest)
                                     {
                                         // Results with a name already listed are skipped. A newest
                                         // search checks orgObservableList, because observableList
@@ -583,15 +582,14 @@ namespace SampleBrowser
                                         foreach (Sample sample in retriveFromCache.Samples)
                                         {
                                             bool isDisplay = false;
-                                            foreach (string s1 in sample.Languages)
+                                            foreach (string sampleLanguage in sample.Languages)
                                             {
-                                                string s2 = s1.Replace("VB.NET", "VB");
-                                                string[] langStrings = s2.Split(',');
+                                                string[] langStrings = sampleLanguage.Replace("VB.NET", "VB").Split(',');
                                                 foreach (string langString in langStrings)
                                                 {
-                                                    if (s.LanguagesCondition.Contains("") ||
-                                                     s.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) ||
-                                                     s.LanguagesCondition.Contains(langString)
+                                                    if (condition.LanguagesCondition.Contains("") ||
+                                                     condition.LanguagesCondition.Contains(CommonConstants.defaultAllLanguagesValue) ||
+                                                     condition.LanguagesCondition.Contains(langString)
                                                     )
                                                     {
                                                         sample.IsDisplay = Visibility.Visible;
@@ -609,7 +607,7 @@ namespace SampleBrowser
                                             }
                                         }
                                     }
-                                    if (s.IsSearchNewest)
+                                    if (condition.IsSearchNewest)
                                     {
                                         if ((DateTime.Now - sr.PublishDate).TotalDays <= 60)
                                         {
@@ -645,7 +643,7 @@ namespace SampleBrowser
                             if (_searchStatus == SearchStatus.End)
                             {
                                 // Add to History Hash table
-                                if (!s.IsSearchNewest)
+                                if (!condition.IsSearchNewest)
                                 {
                                     _searchHistoryHashTable[uniqueKeyCache] = observableList;
                                     _searchHistoryForPopularity[uniqueKeyCache] = ItemsListControl.sortBy == "Popularity";
