@@ -41,9 +41,8 @@ namespace SampleBrowser.LocalStore
             }
 
             XmlDocument xDoc = new XmlDocument();
-            string xDocPath = Path.Combine(sampleBrowserDirectoryPath, "SampleBrowser.xml");
             XmlElement settingsElement = null;
-            if (!File.Exists(xDocPath))
+            if (!File.Exists(xmlPath))
             {
                 //Create root node
                 settingsElement = xDoc.CreateElement("Settings");
@@ -51,7 +50,7 @@ namespace SampleBrowser.LocalStore
             }
             else
             {
-                xDoc.Load(xDocPath);
+                xDoc.Load(xmlPath);
                 settingsElement = (XmlElement)xDoc.SelectSingleNode("Settings");
             }
 
@@ -69,7 +68,7 @@ namespace SampleBrowser.LocalStore
             // key appears once.
             settingsElement.AppendChild(xe);
 
-            xDoc.Save(xDocPath);
+            xDoc.Save(xmlPath);
         }
 
         static XmlElement FindSetting(XmlDocument xDoc, string keyString)

@@ -203,9 +203,7 @@ namespace SampleBrowser.LocalStore
         /// </summary>
         public void RemoveSearchResultFromXml(SearchResult searchResult)
         {
-            XmlElement searchResultElement = null;
-
-            searchResultElement = GetSearchResultXMLElement(searchResult.Name);
+            XmlElement searchResultElement = GetSearchResultXMLElement(searchResult.Name);
 
             if (searchResultElement != null)
             {
@@ -219,7 +217,7 @@ namespace SampleBrowser.LocalStore
         public List<string> GetFavoriteSrNameList()
         {
             List<string> results = new List<string>();
-            XmlNodeList xNodeList = this.SelectNodes(string.Format("/Favorites/CodeSample"));
+            XmlNodeList xNodeList = this.SelectNodes("/Favorites/CodeSample");
             foreach (XmlElement xNode in xNodeList)
             {
                 results.Add(xNode.Attributes["Name"].Value);

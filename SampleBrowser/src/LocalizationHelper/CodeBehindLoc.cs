@@ -58,7 +58,7 @@ namespace SampleBrowser.LocalizationHelper
 
             }
 
-            string s=ConditionsDisplay.defaultFeaturedSamplesDisplayText;
+            string previousFeaturedSamplesDisplayText=ConditionsDisplay.defaultFeaturedSamplesDisplayText;
             // Featured samples are matched by equality, not Contains, so only the exact default is
             // replaced.
             if (MainWindow._mainWindow._queryConditonControl._conditionDispaly.FeaturedSamplesDisplayText == ConditionsDisplay.defaultFeaturedSamplesDisplayText)
@@ -75,13 +75,13 @@ namespace SampleBrowser.LocalizationHelper
             }
 
             // A null summary is left alone. Otherwise the old text is the previous language's
-            // featured-samples default (kept in s above), a space and the "Condition_Samples" word
+            // featured-samples default (kept above), a space and the "Condition_Samples" word
             // in CommonConstants.OldCulture.
             // When that text is found, the whole summary becomes the default plus the word in the
             // new culture.
             if (MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay != null)
             {
-                 if (MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay.Contains(s + ' '+SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Samples", CommonConstants.OldCulture)))
+                 if (MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay.Contains(previousFeaturedSamplesDisplayText + ' '+SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Samples", CommonConstants.OldCulture)))
                 {
                     MainWindow._mainWindow._downloadCountShow.SuggestRequestShow.CurrentSearchCondtionDisplay = CommonConstants.defaultAllFeaturedSamples + ' '+SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Condition_Samples", culture);
                 }
@@ -152,11 +152,11 @@ namespace SampleBrowser.LocalizationHelper
 
             SampleBrowser.Common.CommonConstants.error_Port = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_Port", culture);
 
-            SampleBrowser.Common.CommonConstants.error_UserName = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_UserName", culture); ;
+            SampleBrowser.Common.CommonConstants.error_UserName = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_UserName", culture);
 
             SampleBrowser.Common.CommonConstants.error_Password = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_Password", culture); 
 
-            SampleBrowser.Common.CommonConstants.error_NumFormat = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_NumFormat", culture); ;
+            SampleBrowser.Common.CommonConstants.error_NumFormat = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_NumFormat", culture);
 
             SampleBrowser.Common.CommonConstants.error_OutRange = SampleBrowser.Common.CommonConstants.CurrentResourceManager.GetString("Error_OutRange", culture); 
 

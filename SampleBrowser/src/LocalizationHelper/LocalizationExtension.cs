@@ -76,7 +76,7 @@ namespace SampleBrowser.LocalizationHelper
                     // is in design mode?
                     if (locProperty.IsInDesignMode)
                     {
-                        ((DependencyObject)TargetProvider.TargetObject).Dispatcher.BeginInvoke(new SendOrPostCallback(obj =>((LocProperty)obj).UpdateValue(((LocProperty)obj).GetValue())),
+                        targetObject.Dispatcher.BeginInvoke(new SendOrPostCallback(obj =>((LocProperty)obj).UpdateValue(((LocProperty)obj).GetValue())),
                             DispatcherPriority.ApplicationIdle, locProperty);
                     }
                     // The initial value comes from CommonConstants.CurrentCultrue at load time.
