@@ -100,13 +100,11 @@ namespace SampleBrowser.RSSReader
                     }
                 }
 
-                string rssXML = rssString.ToString();
-
                 // Create a new DataSet and read the RSS XML feed into the
                 // DataSet.
                 dataset = new DataSet();
 
-                using (StringReader stream = new StringReader(rssXML))
+                using (StringReader stream = new StringReader(rssString.ToString()))
                 {
                     // ReadXml infers a schema in which nested elements become related tables
                     // linked by <parent>_Id columns, such as channel_Id.
