@@ -477,7 +477,6 @@ namespace SampleBrowser.UserControls
             if (sender.GetType() != typeof(Hyperlink)) return;
 
             Hyperlink link = sender as System.Windows.Documents.Hyperlink;
-            Uri uri = link.NavigateUri;
             System.Diagnostics.Process.Start(link.NavigateUri.AbsoluteUri);
         }
         void SampleHyLinkMenu_Click(object sender, RoutedEventArgs e)
