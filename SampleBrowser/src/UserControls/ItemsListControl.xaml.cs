@@ -816,24 +816,24 @@ namespace SampleBrowser.UserControls
                         if (NavigateWindow._naviWindow.CurrentVSVersion >= 11)
                         {
                             string vsixPath = string.Empty;
-                            foreach (var v in searchResult.Samples)
+                            foreach (var sample in searchResult.Samples)
                             {
-                                if (!string.IsNullOrEmpty(v.VSIXID))
+                                if (!string.IsNullOrEmpty(sample.VSIXID))
                                 {
                                     // The VSIX file name is the result name followed by each
                                     // language. For example, "Foo" with C# and VB gives
                                     // DownloadLocation + "\Foo-C#-VB.vsix".
-                                    vsixPath = Settings.Default.DownloadLocation + "\\" + v.SR.Name;
-                                    foreach (var l in v.Languages)
+                                    vsixPath = Settings.Default.DownloadLocation + "\\" + sample.SR.Name;
+                                    foreach (var language in sample.Languages)
                                     {
-                                        vsixPath += "-" + l;
+                                        vsixPath += "-" + language;
                                     }
                                     vsixPath += ".vsix";
                                     if (File.Exists(vsixPath))
                                     {
                                         File.Delete(vsixPath);
                                     }
-                                    DownloadManager.UninstallVSIXID(v.VSIXID); 
+                                    DownloadManager.UninstallVSIXID(sample.VSIXID); 
                                 }
                             }
                         }
@@ -985,8 +985,6 @@ namespace SampleBrowser.UserControls
         private void downloadAllBtn_Click(object sender, RoutedEventArgs e)
         {
 
-            CollectionViewSource _colViewSource = _collectionViewSource;
-
             IEnumerable<SearchResult> results = null;
 
             try
@@ -994,7 +992,7 @@ namespace SampleBrowser.UserControls
                 string currentDisplayText = MainWindow._mainWindow._downloadAllStatus.DisplayText;
                 // Cast is lazy, so the view is read again by each loop and again in the catch
                 // block.
-                results = _colViewSource.View.Cast<SearchResult>();
+                results = _collectionViewSource.View.Cast<SearchResult>();
                 // The button toggles on its own text. If the text holds the download-all label,
                 // everything in the current filtered view is downloaded. Otherwise everything in
                 // it is cancelled.
