@@ -365,15 +365,15 @@ namespace SampleBrowser.UserControls
                                 // cannot split or end the command argument. Two fields are
                                 // deliberately empty, and the last three are fixed flags.
                                 string[] commandFields = new string[] { HttpUtility.UrlEncode(extension.DefaultName),
-                                                              HttpUtility.UrlEncode(name),
-                                                              HttpUtility.UrlEncode(extension.Id),
-                                                              HttpUtility.UrlEncode(string.Empty),
-                                                              HttpUtility.UrlEncode(string.Empty),
-                                                              HttpUtility.UrlEncode(Settings.Default.DownloadLocation),
-                                                              HttpUtility.UrlEncode(name+".sln"),
-                                                              HttpUtility.UrlEncode("0"),
-                                                              HttpUtility.UrlEncode("1"),
-                                                              HttpUtility.UrlEncode("0")
+                                                                        HttpUtility.UrlEncode(name),
+                                                                        HttpUtility.UrlEncode(extension.Id),
+                                                                        HttpUtility.UrlEncode(string.Empty),
+                                                                        HttpUtility.UrlEncode(string.Empty),
+                                                                        HttpUtility.UrlEncode(Settings.Default.DownloadLocation),
+                                                                        HttpUtility.UrlEncode(name+".sln"),
+                                                                        HttpUtility.UrlEncode("0"),
+                                                                        HttpUtility.UrlEncode("1"),
+                                                                        HttpUtility.UrlEncode("0")
                                 };
                                 // The result looks like /command "File.NewProjectFromTemplate
                                 // Foo|Foo2|<id>||||<dir>|Foo2.sln|0|1|0". The inner quotes keep
